@@ -27,8 +27,8 @@ public class Text : MonoBehaviour {
 				  "Thank you for playing!\n\n" +
 				  "Visit me at http://alexsample.example";
 		}
-		TextMesh text = GetComponent<TextMesh>();
-		text.text = txt;
+		TextMesh mesh = GetComponent<TextMesh>();
+		mesh.text = txt;
 		
 	}
 	
