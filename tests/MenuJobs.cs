@@ -5,13 +5,6 @@ using Xunit;
 using static Play;
 
 public class MenuJobs {
-	// The menu is loaded and takes input.
-	static Transform Menu(string prefs = null) {
-		Start(prefs);
-		Run("wait 7.6");
-		return Find("Rig");
-	}
-
 	static void Aim(float x, float y) => Find("Rig").position = new Vector3(x, y, -10);
 
 	static string Material(string name) => Find(name).GetComponent<Renderer>().sharedMaterial.name;

@@ -15,6 +15,13 @@ static class Play {
 		foreach (var line in lines) Game.Run(line);
 	}
 
+	// The menu is loaded and takes input.
+	public static Transform Menu(string prefsFile = null) {
+		Start(prefsFile);
+		Run("wait 7.6");
+		return Find("Rig");
+	}
+
 	public static Transform Find(string name) => GameObject.Find(name)?.transform;
 
 	public static T[] All<T>() where T : Component =>
