@@ -9,7 +9,7 @@ using System.Linq;
 using UnityEngine;
 
 public static class Game {
-	public static readonly string[] Colours = { "Red", "Yellow", "Blue", "Green", "Pink", "Purple", "80s Green" };
+	static readonly string[] Colours = { "Red", "Yellow", "Blue", "Green", "Pink", "Purple", "80s Green" };
 	static Material[] colourMaterials;
 	static Material score, gray, slot;
 	static Transform stripe, sound;

@@ -46,7 +46,7 @@ public static class Engine {
 				Send(script, "Start");
 			}
 		foreach (var script in Active<MonoBehaviour>())
-			if (script.enabled) Send(script, "Update");
+			if (script.enabled && script.started) Send(script, "Update");
 		foreach (var coroutine in coroutines.ToArray()) {
 			if (!coroutine.owner.alive) coroutines.Remove(coroutine);
 			else if (coroutine.owner.gameObject.activeInHierarchy && Time.now >= coroutine.until - 1e-6) {
@@ -55,7 +55,7 @@ public static class Engine {
 			}
 		}
 		foreach (var script in Active<MonoBehaviour>())
-			if (script.enabled) Send(script, "LateUpdate");
+			if (script.enabled && script.started) Send(script, "LateUpdate");
 		foreach (var source in Active<AudioSource>()) source.time += Time.deltaTime;
 		Physics.Triggers();
 		foreach (var gameObject in dying) Kill(gameObject);
