@@ -68,11 +68,8 @@ public static class Engine {
 	static void Load() {
 		int scene = Application.pending;
 		Application.pending = -1;
-		foreach (var gameObject in GameObject.all.ToArray()) {
-			var root = gameObject.transform;
-			while (root.parent != null) root = root.parent;
-			if (!root.gameObject.keep) Kill(gameObject);
-		}
+		foreach (var gameObject in GameObject.all.ToArray())
+			if (gameObject.transform.parent == null && !gameObject.keep) Kill(gameObject);
 		build(scene);
 		Application.loadedLevel = scene;
 		foreach (var script in Active<MonoBehaviour>()) Send(script, "OnLevelWasLoaded");
