@@ -124,7 +124,7 @@ public class CameraScript : MonoBehaviour {
 		
 		// Starting position is taken before the scramble so the first movement delta in PrepCubes
 		// is measured from it.
-		position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance-zoomOut) + target.position);
+		position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance) + target.position);
 		lastPos = position;
 		
 		PrepCubes();
@@ -274,7 +274,7 @@ public class CameraScript : MonoBehaviour {
 		if(rotation.x > 0)
 			for(int x = 0; x < rotation.x; x += 5){
 				transform.parent.Rotate(new Vector3(5, 0, 0));
-			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance-zoomOut) + target.position);
+			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance) + target.position);
 
 				positionChange = position - lastPos;
 				foreach(Cube c in cubes){
@@ -286,7 +286,7 @@ public class CameraScript : MonoBehaviour {
 		else if(rotation.x < 0)
 			for(int x = 0; x > rotation.x; x -= 5){
 				transform.parent.Rotate(new Vector3(-5, 0, 0));
-			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance-zoomOut) + target.position);
+			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance) + target.position);
 
 				positionChange = position - lastPos;
 				foreach(Cube c in cubes){
@@ -297,7 +297,7 @@ public class CameraScript : MonoBehaviour {
 		if(rotation.y > 0)
 			for(int y = 0; y < rotation.y; y += 5){
 				transform.parent.Rotate(new Vector3(0, 5, 0));
-			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance-zoomOut) + target.position);
+			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance) + target.position);
 
 				positionChange = position - lastPos;
 				foreach(Cube c in cubes){
@@ -308,7 +308,7 @@ public class CameraScript : MonoBehaviour {
 		else if(rotation.y < 0)
 			for(int y = 0; y > rotation.y; y -= 5){
 				transform.parent.Rotate(new Vector3(0, -5, 0));
-			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance-zoomOut) + target.position);
+			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance) + target.position);
 
 				positionChange = position - lastPos;
 				foreach(Cube c in cubes){
@@ -319,7 +319,7 @@ public class CameraScript : MonoBehaviour {
 		if(rotation.z > 0)
 			for(int z = 0; z < rotation.z; z += 5){
 				transform.parent.Rotate(new Vector3(0, 0, 5));
-			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance-zoomOut) + target.position);
+			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance) + target.position);
 
 				positionChange = position - lastPos;
 				foreach(Cube c in cubes){
@@ -330,7 +330,7 @@ public class CameraScript : MonoBehaviour {
 		else if(rotation.z < 0)
 			for(int z = 0; z > rotation.z; z -= 5){
 				transform.parent.Rotate(new Vector3(0, 0, -5));
-			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance-zoomOut) + target.position);
+			position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance) + target.position);
 
 				positionChange = position - lastPos;
 				foreach(Cube c in cubes){

@@ -111,6 +111,7 @@ public class LevelJobs {
 	[Fact]
 	public void TheViewZoomsOutWhileASlotIsOutOfViewAndBackOnceAllAreWellInside() {
 		Level2();
+		var start = (Find("Rig").eulerAngles.ToString(), Cubes());
 		var slot = All<Cube>()[0].transform.parent;
 		float Distance() => (Find("Rig").position - Find("Center").position).magnitude;
 		slot.position += new Vector3(0, 40, 0);
@@ -119,6 +120,12 @@ public class LevelJobs {
 		slot.position -= new Vector3(0, 40, 0);
 		Run("wait 0.5");
 		Assert.Equal(15, Distance(), 3);
+		// Left while zoomed out, the level starts again with the same scramble and no first-frame move.
+		slot.position += new Vector3(0, 40, 0);
+		Run("wait 0.2", "press escape", "wait 8.5", "hold LookY 1 0.4", "wait 2.6");
+		Assert.Equal(start, (Find("Rig").eulerAngles.ToString(), Cubes()));
+		Run("wait 2");
+		Assert.Equal(0, Find("Player").GetComponent<CameraScript>().Movement, 3);
 	}
 
 	[Fact]
