@@ -22,19 +22,20 @@ public class LevelJobs {
 		Run(FormattableString.Invariant($"hold LookX {y} {frames * 0.02}"), FormattableString.Invariant($"hold LookY {-x} {(frames + beyond) * 0.02}"));
 	}
 
-	static string Cubes() => string.Join(" ", All<Cube>().Select(c => c.transform.position));
+	// The rig's turn and every cube's position.
+	static string Scramble() => Find("Rig").eulerAngles + " " + string.Join(" ", All<Cube>().Select(c => c.transform.position));
 
 	[Fact]
 	public void TheScrambleRepeatsAndLookInputOrbitsMovingEveryCubeAndAddingUpTheScore() {
 		var player = Level2(ready: false);
-		var start = (Find("Rig").eulerAngles.ToString(), Cubes());
+		var start = Scramble();
 		Assert.False(player.transform.GetChild(0).gameObject.active);
 		Assert.True(Screen.lockCursor);
 		Assert.All(All<Cube>(), c => Assert.NotEqual(c.transform.parent.position.ToString(), c.transform.position.ToString()));
 		Run("hold LookX 1 1");
-		Assert.Equal(start, (Find("Rig").eulerAngles.ToString(), Cubes()));
+		Assert.Equal(start, Scramble());
 		player = Level2(ready: false);
-		Assert.Equal(start, (Find("Rig").eulerAngles.ToString(), Cubes()));
+		Assert.Equal(start, Scramble());
 		Run("wait 2");
 		var (rig, cube) = (Find("Rig").position, All<Cube>()[0]);
 		var from = cube.transform.position;
@@ -111,7 +112,7 @@ public class LevelJobs {
 	[Fact]
 	public void TheViewZoomsOutWhileASlotIsOutOfViewAndBackOnceAllAreWellInside() {
 		Level2();
-		var start = (Find("Rig").eulerAngles.ToString(), Cubes());
+		var start = Scramble();
 		var slot = All<Cube>()[0].transform.parent;
 		float Distance() => (Find("Rig").position - Find("Center").position).magnitude;
 		slot.position += new Vector3(0, 40, 0);
@@ -123,7 +124,7 @@ public class LevelJobs {
 		// Left while zoomed out, the level starts again with the same scramble and no first-frame move.
 		slot.position += new Vector3(0, 40, 0);
 		Run("wait 0.2", "press escape", "wait 8.5", "hold LookY 1 0.4", "wait 2.6");
-		Assert.Equal(start, (Find("Rig").eulerAngles.ToString(), Cubes()));
+		Assert.Equal(start, Scramble());
 		Run("wait 2");
 		Assert.Equal(0, Find("Player").GetComponent<CameraScript>().Movement, 3);
 	}
