@@ -18,7 +18,7 @@ public class CameraScript : MonoBehaviour {
 	public Camera cam;
 	private int levelSeed = 1;
 	private int currentLevel;
-	private float plus = 0;
+	private float zoomTarget = 0;
 	private float zoomOut = 0;
 	private float xVel = 0;
 	private float yVel = 0;
@@ -76,7 +76,7 @@ public class CameraScript : MonoBehaviour {
 		if(Application.loadedLevel > 1)
 			Activate();
 	}
-	public void PlaySound(int audio){
+	public void PlaySound(int index){
 		if(!playSounds)
 			return;
 		// Prunes destroyed sound objects, and skips a clip that started under 0.1 seconds ago so
@@ -85,14 +85,14 @@ public class CameraScript : MonoBehaviour {
 			if(activeSounds[c] == null){
 				activeSounds.RemoveAt(c);
 				c--;
-			}else if(activeSounds[c].audio.clip == sounds[audio] && activeSounds[c].audio.time < .1f)
+			}else if(activeSounds[c].audio.clip == sounds[index] && activeSounds[c].audio.time < .1f)
 				return;
 		}
 		// Each sound gets its own instance, which removes itself when playback ends.
-		Transform tmp = (Transform)Instantiate(audioObject, transform.position, transform.rotation);
-		activeSounds.Add(tmp);
-		tmp.audio.clip = sounds[audio];
-		tmp.audio.Play();
+		Transform soundObject = (Transform)Instantiate(audioObject, transform.position, transform.rotation);
+		activeSounds.Add(soundObject);
+		soundObject.audio.clip = sounds[index];
+		soundObject.audio.Play();
 	}
 	public void Activate(){
 		animation.Play();
@@ -118,7 +118,7 @@ public class CameraScript : MonoBehaviour {
 		if(target == null){
 			return;
 		}
-		zoomOut = plus;
+		zoomOut = zoomTarget;
 		transform.eulerAngles = Vector3.zero;
 		transform.parent.position = transform.parent.TransformPoint(Vector3.zero);
 		
@@ -158,7 +158,7 @@ public class CameraScript : MonoBehaviour {
 			won = true;
 			StartCoroutine(AddStripes());
 		}
-		zoomOut = Mathf.SmoothStep(zoomOut, plus, 75);
+		zoomOut = Mathf.SmoothStep(zoomOut, zoomTarget, 75);
 		
 		transform.parent.Rotate(new Vector3(x * ySpeed * .02f, y * xSpeed * .02f, z* xSpeed * .02f));
 		
@@ -185,13 +185,13 @@ public class CameraScript : MonoBehaviour {
 	/// </summary>
 	IEnumerator AddStripes(){
 		yield return new WaitForSeconds(4f);
-		Vector3 eu = transform.eulerAngles;
+		Vector3 oldRot = transform.eulerAngles;
 		transform.parent.eulerAngles = Vector3.zero;
 		
-		Transform t = (Transform) Instantiate(stripe, transform.TransformPoint(new Vector3(-1.5f, -4.5f, 4.5f)), stripe.rotation);
-		t.GetComponent<Plane>().SetUp(0, GetComponent<MenuCameraScript>().colors);
-		t.parent = transform;
-		transform.parent.eulerAngles = eu;
+		Transform newStripe = (Transform) Instantiate(stripe, transform.TransformPoint(new Vector3(-1.5f, -4.5f, 4.5f)), stripe.rotation);
+		newStripe.GetComponent<Plane>().SetUp(0, GetComponent<MenuCameraScript>().colors);
+		newStripe.parent = transform;
+		transform.parent.eulerAngles = oldRot;
 		yield return new WaitForSeconds(2.5f);
 		(text.GetComponent<TextMesh>()).text = "";
 		enabled = false;
@@ -226,23 +226,23 @@ public class CameraScript : MonoBehaviour {
 			
 		}
 		if(bigger)
-			plus += 0.5f;
-		else if(plus > 0 && !smaller){
-			plus -= 0.5f;
+			zoomTarget += 0.5f;
+		else if(zoomTarget > 0 && !smaller){
+			zoomTarget -= 0.5f;
 			// Keeps the zoom from going below zero.
-			plus = Mathf.Clamp(plus, 0, plus);
+			zoomTarget = Mathf.Clamp(zoomTarget, 0, zoomTarget);
 		}
 	}
 	public void checkWin(){
-		bool won = true;
+		bool allLocked = true;
 		foreach(Cube c in cubes){
 			if(!c.Locked){
-				won = false;
+				allLocked = false;
 				break;
 			}
 		}
-		if(won){
-			this.won = true;
+		if(allLocked){
+			won = true;
 			string wonText = "";
 			// A missing record counts as infinity, so the first clear always saves; the key counts
 			// levels from one while currentLevel counts from zero.
