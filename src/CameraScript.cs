@@ -147,7 +147,6 @@ public class CameraScript : MonoBehaviour {
 		// delta and is not scaled.
 		float x = -Input.GetAxis("LookY") + Input.GetAxis("ControllerLookY") * Time.deltaTime * 150;
 		float y = Input.GetAxis("LookX") + Input.GetAxis("ControllerLookX") * Time.deltaTime * 150;
-		float z = 0;
 		positionChange = Vector3.zero;
 		// The deltas are cleared before this early return, so a paused or won frame reports no
 		// movement.
@@ -160,7 +159,7 @@ public class CameraScript : MonoBehaviour {
 		}
 		zoomOut = Mathf.SmoothStep(zoomOut, zoomTarget, 75);
 		
-		transform.parent.Rotate(new Vector3(x * ySpeed * .02f, y * xSpeed * .02f, z* xSpeed * .02f));
+		transform.parent.Rotate(new Vector3(x * ySpeed * .02f, y * xSpeed * .02f, 0));
 		
 		position = (transform.parent.rotation * new Vector3(0.0f, 0.0f, -distance) + target.position);
 
@@ -199,8 +198,7 @@ public class CameraScript : MonoBehaviour {
 		menuCam.enabled = true;
 		// Playable scenes start at index 2, so this maps the scene index back to a level number
 		// for the menu.
-		int nextLevel = Application.loadedLevel - 1;
-		menuCam.LastPlayedLevel = nextLevel;
+		menuCam.LastPlayedLevel = Application.loadedLevel - 1;
 		Application.LoadLevel(1);
 		
 	}
