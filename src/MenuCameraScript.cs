@@ -48,9 +48,9 @@ public class MenuCameraScript : MonoBehaviour {
 			transform.parent.position = new Vector3(0,1,-10);
 		}else
 		if(lastPlayedLevel % 2 == 0){
-			transform.parent.position = new Vector3(4.5f + (lastPlayedLevel)*0.5f*3,1,-10);
+			transform.parent.position = new Vector3(4.5f + lastPlayedLevel*1.5f,1,-10);
 		}else{
-			transform.parent.position = new Vector3(4.5f + (lastPlayedLevel+1)*0.5f*3,1,-10);
+			transform.parent.position = new Vector3(4.5f + (lastPlayedLevel+1)*1.5f,1,-10);
 		}
 		
 		transform.parent.eulerAngles = Vector3.zero;
@@ -62,7 +62,7 @@ public class MenuCameraScript : MonoBehaviour {
 		if(unlockedLevels>12){
 			TextMesh text = score.GetComponent<TextMesh>();
 			int totalScore = 0;
-			for (int i = 2; i < 11+3; i++) {
+			for (int i = 2; i < 14; i++) {
 				totalScore += (int)PlayerPrefs.GetFloat("Level "+i,0);
 			}
 			text.text = "" + totalScore;
@@ -95,11 +95,11 @@ public class MenuCameraScript : MonoBehaviour {
 		
 		var oldRot = transform.eulerAngles;
 		transform.eulerAngles = Vector3.zero;
-		var stripe2 = (Transform)Instantiate(stripe,
+		var newStripe = (Transform)Instantiate(stripe,
 			transform.TransformPoint(new Vector3(-1.5f,-4.5f,4.5f)),
 			stripe.rotation);
-		stripe2.GetComponent<Plane>().SetUp(0,colors);
-		stripe2.parent = transform;
+		newStripe.GetComponent<Plane>().SetUp(0,colors);
+		newStripe.parent = transform;
 		transform.eulerAngles = oldRot;
 		
 		yield return new WaitForSeconds(2.5f);
@@ -147,11 +147,10 @@ public class MenuCameraScript : MonoBehaviour {
 				locked = true;
 				animation.Play();
 				LevelSelect ls = hit.transform.GetComponent<LevelSelect>();
-				int level = ls.level;
 				colors = ls.colors;
 				// The sound index rises by one for every two levels.
-				cScript.PlaySound(14+(int)((ls.level)*0.5f));
-				StartCoroutine(AddStripes(level));
+				cScript.PlaySound(14+ls.level/2);
+				StartCoroutine(AddStripes(ls.level));
 			}else
 			if(hit.collider.tag == "Music" && hit.transform != hitLast){
 				SoundMenu sm = hit.transform.GetComponent<SoundMenu>();
