@@ -91,8 +91,8 @@ public class Cube : MonoBehaviour {
 		// parent before growing.
 		collider.position = transform.position;
 		transform.position = (transform.parent.TransformPoint(Vector3.zero));
-		transform.position = (transform.parent.TransformPoint(Vector3.zero + new Vector3(0, .5f, 0)));
-		transform.parent.position = (transform.parent.TransformPoint(Vector3.zero + new Vector3(0, -.5f, 0)));
+		transform.position = (transform.parent.TransformPoint(new Vector3(0, .5f, 0)));
+		transform.parent.position = (transform.parent.TransformPoint(new Vector3(0, -.5f, 0)));
 		
 		transform.parent.renderer.enabled = false;
 		StartCoroutine(StartGrow());
