@@ -8,11 +8,11 @@ public class Title : MonoBehaviour {
 	private void Update () {
 		if(!shrink){
 			if(transform.localScale.x < 1){
-				float i = transform.localScale.x + Time.deltaTime*3;
+				float width = transform.localScale.x + Time.deltaTime*3;
 				// 0.66215 keeps the height to width ratio while the width grows at three units per
 				// second.
-				float j = i * 0.66215f;
-				transform.localScale = new Vector3(i,j,1);
+				float height = width * 0.66215f;
+				transform.localScale = new Vector3(width,height,1);
 				// When the width reaches 1 the scale is snapped, the title object is placed at the
 				// top left corner and this object moves down right before shrinking after three
 				// seconds.
@@ -26,9 +26,9 @@ public class Title : MonoBehaviour {
 		}
 		if(shrink){
 			if(transform.localScale.x > 0){
-				float i = transform.localScale.x - Time.deltaTime*3;
-				float j = i * 0.66215f;
-				transform.localScale = new Vector3(i,j,1);
+				float width = transform.localScale.x - Time.deltaTime*3;
+				float height = width * 0.66215f;
+				transform.localScale = new Vector3(width,height,1);
 				// Clamping to zero stops the scale from going negative.
 				if(transform.localScale.x <= 0){
 					transform.localScale = new Vector3(0,0,0);
