@@ -135,9 +135,9 @@ public class CameraScript : MonoBehaviour {
 			rigidbody.freezeRotation = true;
 		}
 		// Input and locking stay off for two seconds after activation.
-		StartCoroutine(WaitFor ());
+		StartCoroutine(MakeReady ());
 	}
-	IEnumerator WaitFor(){
+	IEnumerator MakeReady(){
 		yield return new WaitForSeconds(2f);
 		ready = true;
 	}

@@ -20,7 +20,7 @@ public class Plane : MonoBehaviour {
 		StartCoroutine(Grow());
 		// Each stripe spawns the next, so one chain gives stripes 0 to 20.
 		if(number < maxNumber){
-			StartCoroutine(WaitFor());
+			StartCoroutine(SpawnNext());
 		}
 	}
 	
@@ -32,7 +32,7 @@ public class Plane : MonoBehaviour {
 		transform.GetChild(0).renderer.material = materials[colIndx];
 	}
 	
-	IEnumerator WaitFor () {
+	IEnumerator SpawnNext () {
 		yield return new WaitForSeconds(0.075f);
 		var newStripe = (Transform)Instantiate(plane, transform.position,transform.rotation);
 		newStripe.localScale = Vector3.one;
